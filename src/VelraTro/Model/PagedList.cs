@@ -1,0 +1,6 @@
+namespace VelraTro.Model
+{
+    public class PagedList<T>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VelraTro.Security
+{
+    public interface IUpstreamScrewNutService
+    {
+    }
+}

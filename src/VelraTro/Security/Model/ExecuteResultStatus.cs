@@ -1,0 +1,9 @@
+namespace VelraTro.Security.Model
+{
+    public enum ExecuteResultStatus
+    {
+        Pendding,
+        Success,
+        Failure
+    }
+}

@@ -1,0 +1,6 @@
+namespace VelraTro.Security.Model.Labor
+{
+    public class PushSalaryRequest
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace VelraTro.Security.Model
+{
+    public class QueryExecuteResultRequest
+    {
+        public UpstreamResult RequestResult { get; set; }
+    }
+}

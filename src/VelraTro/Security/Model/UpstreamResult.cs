@@ -1,0 +1,23 @@
+namespace VelraTro.Security.Model
+{
+    public class UpstreamResult
+    {
+        public long Id { get; set; }
+
+        public long SyncLogId { get; set; }
+
+        public int ItemType { get; set; }
+
+        public long ItemId { get; set; }
+
+        public string ProviderName { get; set; }
+
+        public string Code { get; set; }
+
+        public string Message { get; set; }
+
+        public string RequestSerialNo { get; set; }
+
+        public bool IsSuccessful { get; set; }
+    }
+}

@@ -280,11 +280,10 @@ namespace Microsoft.Extensions.DependencyInjection
         }
 
         /// <summary>
-        /// The constraint here is IUpstreamWatermeterService, while the binding is made under
-        /// IUpstreamScrewNutService.
+        /// Screw nut registration. Its generic constraint matches the interface it is bound under.
         /// </summary>
         public static IServiceCollection AddScrewNutService<TService>(this IServiceCollection services)
-            where TService : IUpstreamWatermeterService
+            where TService : IUpstreamScrewNutService
         {
             var type = typeof(TService);
             if (!ServiceProviderExtensions.ScrewNutServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.ScrewNutServiceBaseTypes.Add(type);
@@ -293,8 +292,8 @@ namespace Microsoft.Extensions.DependencyInjection
         }
 
         /// <summary>
-        /// The runtime overload checks against IUpstreamScrewNutService, so it accepts a different
-        /// set of types than the generic overload.
+        /// The runtime overload checks against IUpstreamScrewNutService, the same interface as the
+        /// generic overload.
         /// </summary>
         public static IServiceCollection AddScrewNutService(this IServiceCollection services, Type type)
         {
@@ -309,11 +308,10 @@ namespace Microsoft.Extensions.DependencyInjection
         }
 
         /// <summary>
-        /// The constraint is IUpstreamWatermeterService, while the binding is made under
-        /// IUpstreamWastewaterService.
+        /// The constraint is IUpstreamWastewaterService, the same interface the binding is made under.
         /// </summary>
         public static IServiceCollection AddWastewaterService<TService>(this IServiceCollection services)
-            where TService : IUpstreamWatermeterService
+            where TService : IUpstreamWastewaterService
         {
             var type = typeof(TService);
             if (!ServiceProviderExtensions.WastewaterServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.WastewaterServiceBaseTypes.Add(type);
@@ -334,11 +332,10 @@ namespace Microsoft.Extensions.DependencyInjection
         }
 
         /// <summary>
-        /// The constraint is IUpstreamWatermeterService, while the binding is made under
-        /// IUpstreamHealthService.
+        /// The constraint is IUpstreamHealthService, the same interface the binding is made under.
         /// </summary>
         public static IServiceCollection AddHealthService<TService>(this IServiceCollection services)
-            where TService : IUpstreamWatermeterService
+            where TService : IUpstreamHealthService
         {
             var type = typeof(TService);
             if (!ServiceProviderExtensions.HealthServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.HealthServiceBaseTypes.Add(type);
@@ -359,11 +356,10 @@ namespace Microsoft.Extensions.DependencyInjection
         }
 
         /// <summary>
-        /// The constraint is IUpstreamWatermeterService, while the binding is made under
-        /// IUpstreamFuelCnsmService.
+        /// The constraint is IUpstreamFuelCnsmService, the same interface the binding is made under.
         /// </summary>
         public static IServiceCollection AddFuelCnsmService<TService>(this IServiceCollection services)
-            where TService : IUpstreamWatermeterService
+            where TService : IUpstreamFuelCnsmService
         {
             var type = typeof(TService);
             if (!ServiceProviderExtensions.FuelCnsmServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.FuelCnsmServiceBaseTypes.Add(type);

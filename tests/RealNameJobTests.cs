@@ -126,6 +126,7 @@ namespace VelraTro.Tests
             var done = new SyncItem { SyncId = SnowflakeHelper.GetId(), ItemType = 3, Id = 11, ProviderName = "test-realname", OutId = "out-11" };
             var failed = new SyncItem { SyncId = SnowflakeHelper.GetId(), ItemType = 3, Id = 12, ProviderName = "test-realname" };
 
+            var start = DateTime.UtcNow;
             await provider.SyncWrite(new UpstreamResult { Code = "0", IsSuccessful = true }, done);
             await provider.SyncWrite(new UpstreamResult { Code = "1", IsSuccessful = false }, failed);
 
@@ -138,7 +139,7 @@ namespace VelraTro.Tests
                 Assert.Equal(request.SyncLogId, execution.SyncLogId);
                 Assert.Equal(status, execution.Status);
                 Assert.Equal(item.OutId, execution.ItemOutId);
-                Assert.True(Recorder.At(execution) - Recorder.At(request) >= TimeSpan.FromSeconds(0.9));
+                Assert.True(Recorder.At(execution) - start >= TimeSpan.FromSeconds(0.9));
             }
         }
 

@@ -29,6 +29,19 @@ namespace VelraTro.Tests
         }
     }
 
+    [Provider("Fuel-A")]
+    public class FuelA : BaseFuelCnsmService
+    {
+        public FuelA(CAP.ICapPublisher capPublisher, IWebHostEnvironment env, ILoggerFactory loggerFactory) : base(capPublisher, env, loggerFactory)
+        {
+        }
+    }
+
+    [Provider("ScrewNut-A")]
+    public class ScrewNutA : IUpstreamScrewNutService
+    {
+    }
+
     [Provider("Tower-A")]
     public class TowerA : BaseTowerService
     {
@@ -68,12 +81,16 @@ namespace VelraTro.Tests
             await using var app = TestHost.Build(services => services
                 .AddWastewaterService<WastewaterA>()
                 .AddHealthService<HealthA>()
+                .AddFuelCnsmService<FuelA>()
+                .AddScrewNutService<ScrewNutA>()
                 .AddTowerService(typeof(UnnamedTower))
                 .AddTowerService(typeof(TowerA)));
             var provider = app.Services.CreateScope().ServiceProvider;
 
             Assert.False(await provider.GetWastewaterService("wastewater-a").PushRealTimeAsync(new PushWastewaterItemRequest(), new AuthInfo()));
             Assert.True(await provider.GetHealthService("HEALTH-A").PushRealTimeAsync(new PushHealthItemRequest(), new AuthInfo()));
+            Assert.IsType<FuelA>(provider.GetFuelCnsmService("fuel-a"));
+            Assert.IsType<ScrewNutA>(provider.GetRequiredService<IUpstreamScrewNutService>());
             Assert.IsType<TowerA>(provider.GetTowerService("tower-a"));
             Assert.Null(provider.GetTowerService("UnnamedTower"));
             Assert.Null(provider.GetTowerService("no-such-tower"));

@@ -48,11 +48,11 @@ namespace System
             {
                 // The attribute is read by reflection on every call, and the list is scanned front
                 // to back, so each lookup takes time in line with the list length.
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
                 // Types without a ProviderAttribute are skipped, not rejected. Matching ignores
                 // case, so "Abc" and "ABC" pick the same type. A null providerName never matches,
                 // because Equals(null) returns false, so the method then returns null.
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -80,8 +80,8 @@ namespace System
             // match on the provider name wins.
             Type type = ParkServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -107,8 +107,8 @@ namespace System
             // match wins, and types without the attribute are skipped.
             Type type = TowerServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -133,8 +133,8 @@ namespace System
             // match wins.
             Type type = LifterServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -159,8 +159,8 @@ namespace System
             // match wins.
             Type type = AIServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -185,8 +185,8 @@ namespace System
             // match wins.
             Type type = EnvironmentServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -211,8 +211,8 @@ namespace System
             // match wins.
             Type type = PowerServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -237,8 +237,8 @@ namespace System
             // match wins.
             Type type = ElectricmeterServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -263,8 +263,8 @@ namespace System
             // match wins.
             Type type = WatermeterServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -289,8 +289,8 @@ namespace System
             // match wins.
             Type type = ScrewNutServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -315,8 +315,8 @@ namespace System
             // match wins.
             Type type = WastewaterServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -341,8 +341,8 @@ namespace System
             // match wins.
             Type type = HealthServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;
@@ -367,8 +367,8 @@ namespace System
             // match wins.
             Type type = FuelCnsmServiceBaseTypes.FirstOrDefault(t =>
             {
-                var atrr = t.GetCustomAttribute<ProviderAttribute>();
-                if (atrr is null || !atrr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
+                var attr = t.GetCustomAttribute<ProviderAttribute>();
+                if (attr is null || !attr.Name.Equals(providerName, StringComparison.OrdinalIgnoreCase))
                     return false;
 
                 return true;

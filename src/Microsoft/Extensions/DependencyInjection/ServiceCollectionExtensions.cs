@@ -18,7 +18,7 @@ namespace Microsoft.Extensions.DependencyInjection
         /// </summary>
         private static readonly Type RealNameServiceBaseType = typeof(IUpstreamRealNameService);
 
-        private static readonly Type ParkeBaseType = typeof(IUpstreamParkService);
+        private static readonly Type ParkBaseType = typeof(IUpstreamParkService);
 
         private static readonly Type TowerBaseType = typeof(IUpstreamTowerService);
 
@@ -91,7 +91,7 @@ namespace Microsoft.Extensions.DependencyInjection
         {
             var type = typeof(TService);
             if (!ServiceProviderExtensions.ParkServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.ParkServiceBaseTypes.Add(type);
-            services.TryAddScoped(ParkeBaseType, type);
+            services.TryAddScoped(ParkBaseType, type);
             return services;
         }
 
@@ -101,14 +101,14 @@ namespace Microsoft.Extensions.DependencyInjection
         /// </summary>
         public static IServiceCollection AddParkService(this IServiceCollection services, Type type)
         {
-            if (ParkeBaseType.IsAssignableFrom(type))
+            if (ParkBaseType.IsAssignableFrom(type))
             {
                 if (!ServiceProviderExtensions.ParkServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.ParkServiceBaseTypes.Add(type);
-                services.TryAddScoped(ParkeBaseType, type);
+                services.TryAddScoped(ParkBaseType, type);
                 return services;
             }
 
-            throw new NotSupportedException($@"类型 {type.FullName} 非 {ParkeBaseType.FullName} 的子类");
+            throw new NotSupportedException($@"类型 {type.FullName} 非 {ParkBaseType.FullName} 的子类");
         }
 
         /// <summary>

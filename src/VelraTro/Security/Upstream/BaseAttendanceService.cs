@@ -74,7 +74,7 @@ namespace VelraTro.Security.Upstream
             }
 
             // With no usable key, nothing is written and the call still returns true.
-            return await Task.FromResult(true);
+            return true;
         }
 
         public virtual Task<bool> PushCorpAsync(IEnumerable<PushCorpRequest> request, AuthInfo auth)

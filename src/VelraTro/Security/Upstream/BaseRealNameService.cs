@@ -190,7 +190,7 @@ namespace VelraTro.Security.Upstream
 
                 // A zero Delay publishes immediately; otherwise the message waits Delay before the
                 // subscriber polls again, which sets the polling interval.
-                return Delay.Equals(TimeSpan.Zero) ? ((DotNetCore.CAP.ICapPublisher)_capPublisher).PublishAsync(routerKey, request) : _capPublisher.PublishAsync(routerKey, request, Delay);
+                return Delay.Equals(TimeSpan.Zero) ? _capPublisher.PublishAsync(routerKey, request) : _capPublisher.PublishAsync(routerKey, request, Delay);
             }
 
             return Task.CompletedTask;
@@ -198,12 +198,12 @@ namespace VelraTro.Security.Upstream
 
         public Task WriteExecuteResultAsync(PushExecuteResult item)
         {
-            return ((DotNetCore.CAP.ICapPublisher)_capPublisher).PublishAsync("UpstreamWriteExecuteResult", item);
+            return _capPublisher.PublishAsync("UpstreamWriteExecuteResult", item);
         }
 
         protected Task WriteRequestResultAsync(UpstreamResult result)
         {
-            return ((DotNetCore.CAP.ICapPublisher)_capPublisher).PublishAsync("UpstreamWriteRequestResult", result);
+            return _capPublisher.PublishAsync("UpstreamWriteRequestResult", result);
         }
 
         /// <summary>

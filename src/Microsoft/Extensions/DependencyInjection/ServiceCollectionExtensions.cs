@@ -68,8 +68,8 @@ namespace Microsoft.Extensions.DependencyInjection
         /// </summary>
         public static IServiceCollection AddRealNameService(this IServiceCollection services, Type type)
         {
-            // IsAssignableFrom also accepts the interface type itself. A null type throws inside
-            // this call before the NotSupportedException is reached.
+            // IsAssignableFrom also accepts the interface type itself. For a null type it returns
+            // false, and type.FullName then throws NullReferenceException while the message is built.
             if (RealNameServiceBaseType.IsAssignableFrom(type))
             {
                 if (!ServiceProviderExtensions.RealNameServiceBaseTypes.Exists(t => t == type)) ServiceProviderExtensions.RealNameServiceBaseTypes.Add(type);

@@ -19,6 +19,9 @@ if [ ! -s "$data/PG_VERSION" ]; then
   [ "$(id -u)" = 0 ] && chown postgres: "$data"
   as_owner "$bin/initdb" -D "$data" -U postgres -A trust >/dev/null
 fi
+# Nothing answers, so a lock file left by a server that was killed is stale; its PID may now be
+# another process's, and the server would then refuse to start.
+rm -f "$data/postmaster.pid" "$data/.s.PGSQL.$port.lock"
 as_owner "$bin/pg_ctl" -D "$data" -l "$data/server.log" -w \
   -o "-p $port -c listen_addresses=127.0.0.1 -k $data" start >/dev/null
 echo "PostgreSQL is running on 127.0.0.1:$port"
